@@ -11,7 +11,7 @@ using System.Threading;
 
 using ion = ionic.utils.zip;
 using fz = ICSharpCode.SharpZipLib.Zip;
-using ManMaker.Manifest;
+using static ManMaker.Manifest;
 
 
 namespace MBInstaller
@@ -377,7 +377,7 @@ namespace MBInstaller
 
             // Setup the FastZip
             fz.FastZipEvents events = new ICSharpCode.SharpZipLib.Zip.FastZipEvents();
-            events.ProcessFile = new ICSharpCode.SharpZipLib.Core.ProcessFileDelegate(this.ProcessFile);
+            events.ProcessFile = new ICSharpCode.SharpZipLib.Core.ProcessFileHandler(this.ProcessFile);
             fz.FastZip zter = new fz.FastZip(events);
             zter.CreateEmptyDirectories = true;
             ion.CRC32 crcCalculator = new ionic.utils.zip.CRC32();
