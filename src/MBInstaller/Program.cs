@@ -38,9 +38,9 @@ namespace MBInstaller
         public static ManMaker.Manifest.FreeFile[] locfreeFiles;
         public static ManMaker.Manifest.ManifestArchive[] locArchives;
         public static ManMaker.Manifest.ManifestArchive[] nuArchives;
-        public static ManMaker.Manifest.FreeFile[] nuFreeFiles;
-        public static ManMaker.Manifest.ManifestArchive[] delArchives;
-        public static ManMaker.Manifest.FreeFile[] delFreeFiles;
+        public static ManMaker.Manifest.FreeFile[] nuFreeFiles = new ManMaker.Manifest.FreeFile[0];
+        public static ManMaker.Manifest.ManifestArchive[] delArchives = new ManMaker.Manifest.ManifestArchive[0];
+        public static ManMaker.Manifest.FreeFile[] delFreeFiles = new ManMaker.Manifest.FreeFile[0];
         public static NetworkCredential NetCreds;
         public static string MBLoc;
         public static string TempLoc;
@@ -50,7 +50,7 @@ namespace MBInstaller
         public static string SponsorLink;
         public static string SponsorImage;
         public static bool bSave;
-        public static ResumeData resData;
+        public static ResumeData resData = new ResumeData();
         public static Hashtable htLocArch;
         public static Hashtable htRemArch;
         public static Hashtable htRemArchFiles;
@@ -640,7 +640,8 @@ namespace MBInstaller
 
         /// <summary>
         /// Returns the files of remArchive that are not present in locArchive
-        /// with the same name and CRC.
+        /// with the same name and CRC. A local name is the pk3's entry name (folder/file), a remote
+        /// one the manifest's (\folder\file).
         /// </summary>
         /// <param name="locArchive">Archive with files present on the hard drive</param>
         /// <param name="remArchive">Archive with files present on the server</param>
@@ -656,7 +657,7 @@ namespace MBInstaller
                 filetemp = rem;
                 foreach (ManMaker.Manifest.ManifestFile loc in locArchive.ArchiveFiles)
                 {
-                    if (rem.Name == loc.Name
+                    if (rem.Name == "\\" + loc.Name.Replace('/', '\\')
                         && rem.CRC == loc.CRC)
                     {
                         bFound = true;

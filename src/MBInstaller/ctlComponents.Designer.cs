@@ -61,7 +61,7 @@ namespace MBInstaller
             this.label2.Name = "label2";
             this.label2.Size = new System.Drawing.Size(246, 13);
             this.label2.TabIndex = 5;
-            this.label2.Text = "Checked components are installed or updated; unchecked ones are removed.";
+            this.label2.Text = "Checked ones are installed or updated, unchecked ones removed.";
             // 
             // lvComponents
             // 

@@ -645,6 +645,7 @@ namespace MBInstaller
 
 								// Try again
 								frmDownload_Shown(sender, e);
+								return;
 							}
 
 							fil++;
@@ -821,6 +822,7 @@ namespace MBInstaller
 
                     // Try again
                     frmDownload_Shown(sender, e);
+                    return;
                 }
 
 				invol++;

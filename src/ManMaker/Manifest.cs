@@ -99,11 +99,14 @@ namespace ManMaker
         {
             Xwriter.WriteElementString("MBVersion", version);
         }
+        /// <summary>
+        /// Writes Path and CRC as child elements, as GetFreeFiles reads them.
+        /// </summary>
         public void WriteFreeFile(string Path, uint CRC)
         {
             Xwriter.WriteStartElement("FreeFile");
-            Xwriter.WriteAttributeString("Path", Path);
-            Xwriter.WriteAttributeString("CRC", CRC.ToString());
+            Xwriter.WriteElementString("Path", Path);
+            Xwriter.WriteElementString("CRC", CRC.ToString());
             Xwriter.WriteEndElement();
         }
         #endregion
@@ -253,16 +256,17 @@ namespace ManMaker
             Xwriter.WriteElementString("NumberOfFiles", NumFiles.ToString());
         }
         /// <summary>
-        /// Writes Path as the first attribute and the file count before the File elements.
+        /// Writes Path as the first attribute, then Category and Description, then the file count
+        /// right before the File elements, in the order GetArchives reads them.
         /// ArchiveFiles must not be null, since its Length is read.
         /// </summary>
         public void WriteArchive(ManifestArchive Archive)
         {
             Xwriter.WriteStartElement("Archive");
             Xwriter.WriteAttributeString("Path", Archive.Path);
-            Xwriter.WriteElementString("NumberOfFiles", Archive.ArchiveFiles.Length.ToString());
             Xwriter.WriteElementString("Category", Archive.Category);
             Xwriter.WriteElementString("Description", Archive.Description);
+            Xwriter.WriteElementString("NumberOfFiles", Archive.ArchiveFiles.Length.ToString());
             foreach (ManifestFile file in Archive.ArchiveFiles)
             {
                 Xwriter.WriteStartElement("File");
