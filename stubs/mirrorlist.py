@@ -6,7 +6,8 @@
       SRC/<top>/<file> a free file \\<top>\\<file>; each file is zipped on its own to
       DST/<same path>.zip, and DST/Manifest.zip holds Manifest.xml as ManMaker.Manifest reads it.
   mirrorlist.py serve PORT LIST ROOT   on 127.0.0.1:PORT answers the mirror list's POST (reached
-      through http_proxy) from the mirrors in the JSON file LIST, and serves ROOT over HTTP.
+      through http_proxy) from the mirrors in the JSON file LIST, read anew for each POST, and
+      serves ROOT over HTTP.
 
 A LIST entry: {"sid", "method": "http" or "ftp", "url", "login", "password", "mbversion",
 "sponsor", "link", "image"}; the answer is the first one of the asked method whose sid isn't the
@@ -52,7 +53,7 @@ def make(src, dst, version):
 
 
 class Handler(http.server.SimpleHTTPRequestHandler):
-    mirrors = []
+    mirror_list = None
 
     def do_POST(self):
         if not self.path.endswith('/source/index.php'):
@@ -60,8 +61,10 @@ class Handler(http.server.SimpleHTTPRequestHandler):
         form = urllib.parse.parse_qs(self.rfile.read(int(self.headers.get('Content-Length', 0))).decode())
         method = 'ftp' if form.get('ftp') == ['1'] else 'http'
         bad = form.get('sid', [''])[0]
+        with open(self.mirror_list) as f:
+            mirrors = json.load(f)
         self.send_response(200)
-        for m in self.mirrors:
+        for m in mirrors:
             if m['method'] == method and m['sid'] != bad:
                 for key in ('mbversion', 'url', 'login', 'password'):
                     self.send_header(key, base64.b64encode(m.get(key, '').encode()).decode())
@@ -73,8 +76,7 @@ class Handler(http.server.SimpleHTTPRequestHandler):
 
 
 def serve(port, mirror_list, root):
-    with open(mirror_list) as f:
-        Handler.mirrors = json.load(f)
+    Handler.mirror_list = mirror_list
     http.server.ThreadingHTTPServer(('127.0.0.1', int(port)),
                                     functools.partial(Handler, directory=root)).serve_forever()
 
