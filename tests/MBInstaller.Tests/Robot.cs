@@ -6,9 +6,10 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
+using System.Text;
 using System.Threading;
 using System.Windows.Forms;
-using MBInstaller;
+using ICSharpCode.SharpZipLib.Zip;
 
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
 
@@ -92,6 +93,39 @@ namespace MBInstaller.Tests
                 (m.Length > 3 ? ",\"login\":\"" + m[3] + "\",\"password\":\"" + m[4] + "\"" : "") + "}")) + "]");
         }
 
+        /// <summary>A game folder with GameData, holding pk3s given as "MBII/x.pk3:entry=content:...".</summary>
+        public static string Game(params string[] pk3s)
+        {
+            string game = NewDir("game");
+            Directory.CreateDirectory(Path.Combine(game, "GameData"));
+            foreach (string pk3 in pk3s)
+            {
+                string[] parts = pk3.Split(':');
+                string path = Path.Combine(game, "GameData", parts[0]);
+                Directory.CreateDirectory(Path.GetDirectoryName(path));
+                using (ZipOutputStream zip = new ZipOutputStream(File.Create(path)))
+                {
+                    foreach (string entry in parts.Skip(1))
+                    {
+                        string[] kv = entry.Split('=');
+                        zip.PutNextEntry(new ZipEntry(kv[0]));
+                        byte[] data = Encoding.ASCII.GetBytes(kv[1]);
+                        zip.Write(data, 0, data.Length);
+                    }
+                }
+            }
+            return game;
+        }
+
+        /// <summary>A pk3's entries as "name=content", sorted.</summary>
+        public static string[] Contents(string pk3)
+        {
+            using (ZipFile zip = new ZipFile(pk3))
+                return zip.Cast<ZipEntry>().Where(e => e.IsFile)
+                    .Select(e => e.Name + "=" + new StreamReader(zip.GetInputStream(e)).ReadToEnd())
+                    .OrderBy(x => x, StringComparer.Ordinal).ToArray();
+        }
+
         private static string FindRepo()
         {
             string dir = AppDomain.CurrentDomain.BaseDirectory;
@@ -158,9 +192,22 @@ namespace MBInstaller.Tests
             Program.delArchives = new ManMaker.Manifest.ManifestArchive[0];
             Program.delFreeFiles = new ManMaker.Manifest.FreeFile[0];
             Stopwatch clock = Stopwatch.StartNew();
-            System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
-            timer.Interval = 20;
-            timer.Tick += (s, e) =>
+            System.Windows.Forms.Timer timer = null;
+            EventHandler tick = null;
+            // A timer doesn't tick while its own handler runs, so each action gets a new one and
+            // steps go on inside the modal loops and DoEvents loops that the action starts.
+            Action<Action> act = a =>
+            {
+                System.Windows.Forms.Timer old = timer;
+                old.Stop();
+                timer = new System.Windows.Forms.Timer();
+                timer.Interval = 20;
+                timer.Tick += tick;
+                timer.Start();
+                a();
+                old.Dispose();
+            };
+            tick = (s, e) =>
             {
                 foreach (Form f in Application.OpenForms.Cast<Form>().ToArray())
                 {
@@ -170,7 +217,7 @@ namespace MBInstaller.Tests
                     Messages.Add(text);
                     Button[] buttons = text == f.GetType().Name ? new Button[0] : Get<Button[]>(f, "buttons");
                     Button b = buttons.FirstOrDefault(x => x != null && x.Text == Answer) ?? buttons.FirstOrDefault(x => x != null && (x.Text == "OK" || x.Text == "No"));
-                    if (b != null) b.PerformClick(); else f.Close();
+                    act(() => { if (b != null) b.PerformClick(); else f.Close(); });
                     return;
                 }
                 if (clock.Elapsed.TotalSeconds > seconds && !TimedOut)
@@ -181,8 +228,11 @@ namespace MBInstaller.Tests
                     Application.Exit();
                 }
                 if (steps.Count > 0 && steps.Peek().Key())
-                    steps.Dequeue().Value();
+                    act(steps.Dequeue().Value);
             };
+            timer = new System.Windows.Forms.Timer();
+            timer.Interval = 20;
+            timer.Tick += tick;
             timer.Start();
             typeof(Program).GetMethod("Main", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, null);
             timer.Stop();
