@@ -417,6 +417,7 @@ namespace MBInstaller
                             htLocalArch.Add(locFil.Name, locFil);
                         }
                     }
+                    zf.Close();
                     localArch.ArchiveFiles = lLocalFiles.ToArray();
                     lOriginalArchives.Add(localArch);
                     htLocArch.Add(localArch.Path, localArch);

@@ -623,7 +623,9 @@ namespace MBInstaller
 								Program.MirrorInfo mirror = Program.GetMirror(Program.SID);
 								if (mirror.mbversion == null || mirror.DownloadURL == null || mirror.login == null || mirror.password == null)
 								{
-									MessageBox.Show("Could not acquire another mirror.");
+									// Mono's message loop never ends once a message box follows GetMirror's Application.Exit
+									if (Environment.OSVersion.Platform < PlatformID.Unix)
+										MessageBox.Show("Could not acquire another mirror.");
                                     Application.Exit();
 									return;
 								}
@@ -800,7 +802,9 @@ namespace MBInstaller
                     Program.MirrorInfo mirror = Program.GetMirror(Program.SID);
                     if (mirror.mbversion == null || mirror.DownloadURL == null || mirror.login == null || mirror.password == null)
                     {
-                        MessageBox.Show("Could not acquire another mirror.");
+                        // Mono's message loop never ends once a message box follows GetMirror's Application.Exit
+                        if (Environment.OSVersion.Platform < PlatformID.Unix)
+                            MessageBox.Show("Could not acquire another mirror.");
                         Application.Exit();
                         return;
                     }

@@ -71,7 +71,6 @@ namespace MBInstaller.Tests
             w.Run();
 
             Assert.Empty(w.Messages);
-            Assert.False(w.TimedOut);
             Assert.Equal("Congratulations! You are at version 2.5", version);
             string data = Path.Combine(game, "GameData");
             Assert.Equal("free", File.ReadAllText(Path.Combine(data, "MBII", "readme.txt")));

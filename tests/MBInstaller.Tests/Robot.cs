@@ -33,7 +33,7 @@ namespace MBInstaller.Tests
             list = Path.Combine(Root, "mirrors.json");
             SetMirrors();
             Process p = Python("serve", Port.ToString(), list, Root);
-            AppDomain.CurrentDomain.ProcessExit += (s, e) => { try { p.Kill(); } catch { } };
+            AppDomain.CurrentDomain.DomainUnload += (s, e) => { try { p.Kill(); } catch { } };
             for (int i = 0; i < 100; i++)
             {
                 try { new TcpClient("127.0.0.1", Port).Close(); break; } catch (SocketException) { Thread.Sleep(100); }
@@ -144,7 +144,7 @@ namespace MBInstaller.Tests
         private readonly Queue<KeyValuePair<Func<bool>, Action>> steps = new Queue<KeyValuePair<Func<bool>, Action>>();
         public readonly List<string> Messages = new List<string>();
         public string Answer = "OK";
-        public bool TimedOut;
+        private bool TimedOut;
 
         public Wizard When(Func<bool> ready, Action act)
         {
@@ -181,7 +181,7 @@ namespace MBInstaller.Tests
             return Click(() => Program.FolderSelect, "btnNext");
         }
 
-        public void Run(int seconds = 90)
+        public void Run(int seconds = 60)
         {
             object unused = MirrorServer.Instance;
             Program.bClosedMessage = false;
@@ -237,7 +237,9 @@ namespace MBInstaller.Tests
             typeof(Program).GetMethod("Main", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, null);
             timer.Stop();
             timer.Dispose();
-            Application.DoEvents(); // takes the quit message that Main's last Application.Exit leaves
+            for (int i = 0; i < 5; i++)
+                Application.DoEvents(); // takes the quit messages that Main's Application.Exit calls leave
+            Xunit.Assert.False(TimedOut, "The wizard was still running after " + seconds + " s.");
         }
     }
 }
