@@ -63,15 +63,22 @@ namespace MBInstaller.Tests
             m.SetMirrors(new[] { "1", "http", url });
             string game = MirrorServer.Game();
             string version = null;
+            bool windowsOnlyShown = true;
             Wizard w = new Wizard();
             w.ToFolder(game)
              .Click(() => Program.ComponentsSelect, "btnNext")
-             .When(() => Program.Finished.Visible, () => version = Wizard.Get<Label>(Program.Finished, "lblCongrats").Text)
+             .When(() => Program.Download.Visible, () => windowsOnlyShown = Wizard.Get<Label>(Program.Download, "label3").Visible || Program.Download.pbSponsor.Visible)
+             .When(() => Program.Finished.Visible, () =>
+             {
+                 version = Wizard.Get<Label>(Program.Finished, "lblCongrats").Text;
+                 windowsOnlyShown |= Wizard.Get<CheckBox>(Program.Finished, "cbDesktopShort").Visible || Wizard.Get<CheckBox>(Program.Finished, "cbStartMenuShort").Visible;
+             })
              .Click(() => Program.Finished, "btnNext");
             w.Run();
 
             Assert.Empty(w.Messages);
             Assert.Equal("Congratulations! You are at version 2.5", version);
+            Assert.False(windowsOnlyShown);
             string data = Path.Combine(game, "GameData");
             Assert.Equal("free", File.ReadAllText(Path.Combine(data, "MBII", "readme.txt")));
             Assert.Equal(new[] { "b.cfg=config", "models/a.md3=model" }, MirrorServer.Contents(Path.Combine(data, "MBII", "assets.pk3")));
