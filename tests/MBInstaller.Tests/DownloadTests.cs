@@ -1,8 +1,6 @@
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Net.Sockets;
-using System.Threading;
 using System.Windows.Forms;
 using Xunit;
 
@@ -149,10 +147,7 @@ namespace MBInstaller.Tests
             try
             {
                 ftp.BeginErrorReadLine();
-                for (int i = 0; i < 100; i++)
-                {
-                    try { new TcpClient("127.0.0.1", port).Close(); break; } catch (SocketException) { Thread.Sleep(100); }
-                }
+                MirrorServer.WaitForPort(port);
                 M.SetMirrors(new[] { "1", "http", url }, new[] { "2", "ftp", "ftp://127.0.0.1:" + port, "mbuser", "mbpass" });
                 string game = MirrorServer.Game();
                 Wizard w = InstallAll(game, true);

@@ -34,11 +34,16 @@ namespace MBInstaller.Tests
             SetMirrors();
             Process p = Python("serve", Port.ToString(), list, Root);
             AppDomain.CurrentDomain.DomainUnload += (s, e) => { try { p.Kill(); } catch { } };
+            WaitForPort(Port);
+            Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + Port);
+        }
+
+        public static void WaitForPort(int port)
+        {
             for (int i = 0; i < 100; i++)
             {
-                try { new TcpClient("127.0.0.1", Port).Close(); break; } catch (SocketException) { Thread.Sleep(100); }
+                try { new TcpClient("127.0.0.1", port).Close(); break; } catch (SocketException) { Thread.Sleep(100); }
             }
-            Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + Port);
         }
 
         public static int FreePort()
@@ -196,14 +201,18 @@ namespace MBInstaller.Tests
             EventHandler tick = null;
             // A timer doesn't tick while its own handler runs, so each action gets a new one and
             // steps go on inside the modal loops and DoEvents loops that the action starts.
-            Action<Action> act = a =>
+            Action arm = () =>
             {
-                System.Windows.Forms.Timer old = timer;
-                old.Stop();
                 timer = new System.Windows.Forms.Timer();
                 timer.Interval = 20;
                 timer.Tick += tick;
                 timer.Start();
+            };
+            Action<Action> act = a =>
+            {
+                System.Windows.Forms.Timer old = timer;
+                old.Stop();
+                arm();
                 a();
                 old.Dispose();
             };
@@ -230,10 +239,7 @@ namespace MBInstaller.Tests
                 if (steps.Count > 0 && steps.Peek().Key())
                     act(steps.Dequeue().Value);
             };
-            timer = new System.Windows.Forms.Timer();
-            timer.Interval = 20;
-            timer.Tick += tick;
-            timer.Start();
+            arm();
             typeof(Program).GetMethod("Main", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, null);
             timer.Stop();
             timer.Dispose();
