@@ -124,12 +124,12 @@ namespace MBInstaller
             {
                 FileStream f;
                 if (JKAPath == null)
-                    f = File.Open(Path.Combine(Application.StartupPath, DateTime.Today.ToFileTimeUtc().ToString() + ".txt"), FileMode.OpenOrCreate);
+                    f = File.Open(Path.Combine(Application.StartupPath, DateTime.Today.ToFileTimeUtc().ToString() + ".txt"), FileMode.Append);
                 else
                 {
                     if (!Directory.Exists(Path.Combine(JKAPath, "MBInstallerLogs")))
                         Directory.CreateDirectory(Path.Combine(JKAPath, "MBInstallerLogs"));
-                    f = File.Open(Path.Combine(JKAPath, "MBInstallerLogs/" + DateTime.Today.ToFileTimeUtc().ToString() + ".txt"), FileMode.OpenOrCreate);
+                    f = File.Open(Path.Combine(JKAPath, "MBInstallerLogs/" + DateTime.Today.ToFileTimeUtc().ToString() + ".txt"), FileMode.Append);
                 }
                 StreamWriter s = new StreamWriter(f);
                 s.WriteLine();
@@ -341,10 +341,11 @@ namespace MBInstaller
 
             if (File.Exists(TempLoc + "ResumeData.xml"))
             {
+                FileStream f = null;
                 try
                 {
                     XmlSerializer xs = new XmlSerializer(typeof(ResumeData));
-                    FileStream f = File.Open(TempLoc + "ResumeData.xml", FileMode.Open);
+                    f = File.Open(TempLoc + "ResumeData.xml", FileMode.Open);
                     resData = (ResumeData)xs.Deserialize(f);
                     f.Close();
 
@@ -352,7 +353,8 @@ namespace MBInstaller
                 }
                 catch (Exception)
                 {
-
+                    if (f != null)
+                        f.Close();
                 }
             }
 
@@ -500,7 +502,7 @@ namespace MBInstaller
                 {
                     try
                     {
-                        result = File.ReadAllBytes(RemoteLoc.Substring(5));
+                        result = File.ReadAllBytes(u.LocalPath);
                     }
                     catch
                     {
@@ -563,7 +565,18 @@ namespace MBInstaller
                         catch (Exception) { break; }
                         while (!FileComplete)
                         {
-                            int data = stream.ReadByte();
+                            int data;
+                            try
+                            {
+                                data = stream.ReadByte();
+                            }
+                            catch (Exception)
+                            {
+                                // a dropped connection fails this try, and DownloadFile tries again
+                                response.Close();
+                                lBuff.Clear();
+                                return;
+                            }
 
                             if (data > -1)
                             {
@@ -582,7 +595,8 @@ namespace MBInstaller
                             {
                                 stream.Close();
                                 response.Close();
-                                break;
+                                lBuff.Clear();
+                                return;
                             }
                         }
                     }

@@ -715,6 +715,7 @@ namespace MBInstaller
 					{
 						zipt.Abort();
 						Application.Exit();
+						return;
 					}
 					Application.DoEvents();
 					Thread.Sleep(1);
@@ -836,6 +837,12 @@ namespace MBInstaller
             pbTotal.Value = 95;
 			lblCurrentOperation.Text = "Cleaning Temporary Directories:";
 
+            // so apparently this is needed or we something not get unloaded in time/something
+            // according to stackoverflow
+            if (pbSponsor.Image != null)
+                pbSponsor.Image.Dispose();
+            pbSponsor.Image = null;
+
             // cleanup
             try
             {
@@ -870,11 +877,6 @@ namespace MBInstaller
             try
             {
                 // we've finished! cleanup base install
-                // so apparently this is needed or we something not get unloaded in time/something
-                // according to stackoverflow
-                if (pbSponsor.Image != null)
-                    pbSponsor.Image.Dispose();
-                pbSponsor.Image = null;
                 Point ph = this.Location;
                 this.Hide();
                 Program.Finished.Show();

@@ -280,8 +280,9 @@ namespace ManMaker
 
         /// <summary>
         /// Read mode requires an existing file (FileMode.Open), and the file stays open until
-        /// Close. Any other mode deletes the file and starts a new one through Create with the
-        /// version string shown; the deletion is what keeps Create from returning null.
+        /// Close, or is closed again when it can't be read. Any other mode deletes the file and
+        /// starts a new one through Create with the version string shown; the deletion is what
+        /// keeps Create from returning null.
         /// </summary>
         public static Manifest Open(string filename, ManifestMode mode)
         {
@@ -290,8 +291,15 @@ namespace ManMaker
                 //Create the stream
                 FileStream fs = File.Open(filename, FileMode.Open);
                 XmlTextReader xr = new XmlTextReader(fs);
-
-                return new Manifest(xr, fs);
+                try
+                {
+                    return new Manifest(xr, fs);
+                }
+                catch
+                {
+                    fs.Close();
+                    throw;
+                }
             }
             File.Delete(filename);
             return Create(filename, "18.1");

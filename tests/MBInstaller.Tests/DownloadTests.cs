@@ -1,6 +1,10 @@
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
 using System.Windows.Forms;
 using Xunit;
 
@@ -125,6 +129,36 @@ namespace MBInstaller.Tests
             w.Run();
             Assert.Equal(new[] { "Error while downloading. Trying a new mirror..." }, w.Messages);
             Assert.Equal(new[] { "a.txt=a", "b.txt=b", "c.txt=c" }, MirrorServer.Contents(Pk3(game, "MBII/assets.pk3")));
+        }
+
+        [Fact]
+        public void A_connection_dropped_part_way_is_a_failed_try()
+        {
+            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int tries = 0;
+            Thread server = new Thread(() =>
+            {
+                try
+                {
+                    while (true)
+                    {
+                        Socket s = listener.AcceptSocket();
+                        s.Receive(new byte[4096]);
+                        s.Send(Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Length: 1000\r\n\r\n0123456789"));
+                        s.LingerState = new LingerOption(true, 0);
+                        s.Close();
+                        tries++;
+                    }
+                }
+                catch (SocketException) { }
+            });
+            server.IsBackground = true;
+            server.Start();
+            string url = "http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port + "/a.zip";
+            Assert.Throws<FileNotFoundException>(() => Program.DownloadFile(url, Path.Combine(MirrorServer.NewDir("dropped"), "a.zip"), null));
+            listener.Stop();
+            Assert.Equal(4, tries);
         }
 
         [Fact]

@@ -109,6 +109,46 @@ namespace MBInstaller.Tests
             Assert.False(Directory.Exists(Path.Combine(game, "MBInstallerTemp")));
         }
 
+        private static string Noise(int length)
+        {
+            System.Random r = new System.Random(length);
+            return new string(Enumerable.Range(0, length).Select(i => (char)('a' + r.Next(26))).ToArray());
+        }
+
+        private static Wizard CloseWhen(string game, string operation)
+        {
+            Wizard w = new Wizard();
+            return w.ToFolder(game)
+             .Click(() => Program.ComponentsSelect, "btnNext")
+             .When(() => Wizard.Get<Label>(Program.Download, "lblCurrentOperation").Text.StartsWith(operation), () => Program.Download.FindForm().Close());
+        }
+
+        [Fact]
+        public void Closing_during_a_download_stops_it()
+        {
+            MirrorServer m = MirrorServer.Instance;
+            m.SetMirrors(new[] { "1", "http", m.Mirror("stop", "1.0", "MBII/assets/a.txt=" + Noise(20000)) });
+            Wizard w = CloseWhen(MirrorServer.Game(), "Downloading Latest Components: ");
+            w.Run();
+            long received = Program.BytesRecieved;
+            System.Threading.Thread.Sleep(500);
+            Assert.Equal(new[] { "Are you sure you wish to exit the installer without saving?" }, w.Messages);
+            Assert.Equal(received, Program.BytesRecieved);
+        }
+
+        [Fact]
+        public void Closing_while_packing_keeps_the_archives_not_yet_packed()
+        {
+            MirrorServer m = MirrorServer.Instance;
+            string big = Noise(3000000);
+            m.SetMirrors(new[] { "1", "http", m.Mirror("packing", "1.0", "MBII/big/big.bin=" + big, "MBII/big/n.txt=new", "base/core/c.txt=new") });
+            string game = MirrorServer.Game("MBII/big.pk3:big.bin=" + big, "base/core.pk3:c.txt=old");
+            Wizard w = CloseWhen(game, "Packing");
+            w.Run();
+            Assert.Equal(new[] { "Are you sure you wish to exit the installer without saving?" }, w.Messages);
+            Assert.Equal(new[] { "c.txt=old" }, MirrorServer.Contents(Path.Combine(game, "GameData", "base", "core.pk3")));
+        }
+
         [Fact]
         public void A_fatal_error_writes_a_log_under_MBInstallerLogs()
         {
