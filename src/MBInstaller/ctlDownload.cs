@@ -825,7 +825,8 @@ namespace MBInstaller
                         Program.NetCreds = new System.Net.NetworkCredential(mirror.login, mirror.password);
                     }
 
-                    // Try again
+                    // Try again; the archives are packed by now, so only the support files are fetched
+                    Program.nuArchives = new ManifestArchive[0];
                     frmDownload_Shown(sender, e);
                     return;
                 }

@@ -117,18 +117,24 @@ namespace MBInstaller.Tests
             return Directory.GetFiles(Path.Combine(temp, "MBII", "assets")).Count(f => f.EndsWith(".txt"));
         }
 
-        [Fact]
-        public void A_failed_download_fails_over_to_another_mirror()
+        [Theory]
+        [InlineData("assets")]
+        [InlineData("readme.txt.zip")]
+        public void A_failed_download_fails_over_to_another_mirror(string missing)
         {
-            string[] files = { "MBII/assets/a.txt=a", "MBII/assets/b.txt=b", "MBII/assets/c.txt=c" };
-            string broken = M.Mirror("broken", "1.0", files);
-            Directory.Delete(Path.Combine(M.Root, "broken", "MBII"), true);
+            string[] files = { "MBII/assets/a.txt=a", "MBII/assets/b.txt=b", "MBII/assets/c.txt=c", "MBII/readme.txt=free", "MBII/zz.txt=more" };
+            string broken = M.Mirror("broken-" + missing, "1.0", files);
+            string gone = Path.Combine(M.Root, "broken-" + missing, "MBII", missing);
+            if (Directory.Exists(gone))
+                Directory.Delete(gone, true);
+            File.Delete(gone);
             M.SetMirrors(new[] { "1", "http", broken }, new[] { "2", "http", M.Mirror("good", "1.0", files) });
             string game = MirrorServer.Game();
             Wizard w = InstallAll(game);
             w.Run();
             Assert.Equal(new[] { "Error while downloading. Trying a new mirror..." }, w.Messages);
             Assert.Equal(new[] { "a.txt=a", "b.txt=b", "c.txt=c" }, MirrorServer.Contents(Pk3(game, "MBII/assets.pk3")));
+            Assert.Equal("free", File.ReadAllText(Pk3(game, "MBII/readme.txt")));
         }
 
         [Fact]
