@@ -792,7 +792,9 @@ namespace MBInstaller
 
                 if (dfcrc.bDownloadSuccess == true)
                 {
-                    // copy the download to its rightful place
+                    // copy the download to its rightful place, making its folder where no archive did
+                    if (!Directory.Exists(Path.GetDirectoryName(Program.MBLoc + dfcrc.f.Path)))
+                        Directory.CreateDirectory(Path.GetDirectoryName(Program.MBLoc + dfcrc.f.Path));
                     File.Copy(Program.TempLoc + dfcrc.f.Path, Program.MBLoc + dfcrc.f.Path, true);
                 }
                 else

@@ -59,7 +59,7 @@ namespace MBInstaller.Tests
         public void A_fresh_install_runs_from_start_to_finish()
         {
             MirrorServer m = MirrorServer.Instance;
-            string url = m.Mirror("fresh", "2.5", "MBII/assets/models/a.md3=model", "MBII/assets/b.cfg=config", "base/core/c.txt=core", "MBII/readme.txt=free");
+            string url = m.Mirror("fresh", "2.5", "MBII/assets/models/a.md3=model", "MBII/assets/b.cfg=config", "base/core/c.txt=core", "MBII/readme.txt=free", "docs/notes.txt=notes");
             m.SetMirrors(new[] { "1", "http", url });
             string game = MirrorServer.Game();
             string version = null;
@@ -81,6 +81,7 @@ namespace MBInstaller.Tests
             Assert.False(windowsOnlyShown);
             string data = Path.Combine(game, "GameData");
             Assert.Equal("free", File.ReadAllText(Path.Combine(data, "MBII", "readme.txt")));
+            Assert.Equal("notes", File.ReadAllText(Path.Combine(data, "docs", "notes.txt")));
             Assert.Equal(new[] { "b.cfg=config", "models/a.md3=model" }, MirrorServer.Contents(Path.Combine(data, "MBII", "assets.pk3")));
             Assert.Equal(new[] { "c.txt=core" }, MirrorServer.Contents(Path.Combine(data, "base", "core.pk3")));
             Assert.False(Directory.Exists(Path.Combine(game, "MBInstallerTemp")));
