@@ -150,11 +150,11 @@ namespace MBInstaller.Tests
                     while (true)
                     {
                         Socket s = listener.AcceptSocket();
+                        tries++;
                         s.Receive(new byte[4096]);
                         s.Send(Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Length: 1000\r\n\r\n0123456789"));
                         s.LingerState = new LingerOption(true, 0);
                         s.Close();
-                        tries++;
                     }
                 }
                 catch (SocketException) { }
