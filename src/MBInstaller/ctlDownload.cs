@@ -378,12 +378,12 @@ namespace MBInstaller
             // Setup the FastZip
             fz.FastZipEvents events = new ICSharpCode.SharpZipLib.Zip.FastZipEvents();
             events.ProcessFile = new ICSharpCode.SharpZipLib.Core.ProcessFileHandler(this.ProcessFile);
-            fz.FastZip zter = new fz.FastZip(events);
-            zter.CreateEmptyDirectories = true;
+            fz.FastZip fastZip = new fz.FastZip(events);
+            fastZip.CreateEmptyDirectories = true;
             ion.CRC32 crcCalculator = new ionic.utils.zip.CRC32();
 
             AssetOverride AOver = new AssetOverride();
-            AOver.fz = zter;
+            AOver.fz = fastZip;
 
 			float AllWeNeedToDownload = 0;
 			float cPercent = 0;
@@ -399,11 +399,11 @@ namespace MBInstaller
                 //This whole block is just to put a particular file last, because SOMETIMES MB has issues if it isn't. Makes me sad.
 
                 // parse into a List<> so we can change the order of parsing more easily
-                List<ManifestArchive> arcs1 = new List<ManifestArchive>(Program.nuArchives);
+                List<ManifestArchive> arcs = new List<ManifestArchive>(Program.nuArchives);
                 ManifestArchive base_archive = new ManifestArchive();
                 bool ba_found = false;
 
-                foreach (ManifestArchive ma in arcs1)
+                foreach (ManifestArchive ma in arcs)
                 {
                     if(ma.Path.Contains("base"))
                     {
@@ -417,9 +417,9 @@ namespace MBInstaller
                 // remove the base.pk3 from within the list (shouldn't do anything if it doesn't exist),add it back in at the end
                 if (ba_found == true)
                 {
-                    arcs1.Remove(base_archive);
-                    arcs1.Add(base_archive);
-                    Program.nuArchives = arcs1.ToArray();
+                    arcs.Remove(base_archive);
+                    arcs.Add(base_archive);
+                    Program.nuArchives = arcs.ToArray();
                 }
 
                 // download and process files
@@ -496,12 +496,12 @@ namespace MBInstaller
             }
 
             // count # of files that need to be downloaded 
-            int smallpart = 0;
-			int smallsmallpart = 0;
+            int startArchive = 0;
+			int startFile = 0;
             if (Program.resData.MBVersion != "" && Program.resData.MBVersion != null)
             {
-                smallpart = Program.resData.CurrentArchive;
-                smallsmallpart = Program.resData.CurrentFile;
+                startArchive = Program.resData.CurrentArchive;
+                startFile = Program.resData.CurrentFile;
 
                 foreach (ManifestArchive arch in Program.resData.Archives)
                 {
@@ -514,35 +514,35 @@ namespace MBInstaller
 
             btnPause.Enabled = true;
             lblSave.Show();
-			float fil = smallsmallpart;
+			float filesDone = startFile;
             
 			DateTime f = DateTime.Now;
 			curBar = pbTotal.Value;
-			for(int arch1 = smallpart; arch1 < Program.nuArchives.Length; arch1++)
+			for(int archIndex = startArchive; archIndex < Program.nuArchives.Length; archIndex++)
             {
-				DownloadObj2 DOnSsion = new DownloadObj2();
-				DOnSsion.Arch = (ManifestArchive)Program.nuArchives.GetValue(arch1);
+				DownloadObj2 archiveDownload = new DownloadObj2();
+				archiveDownload.Arch = (ManifestArchive)Program.nuArchives.GetValue(archIndex);
 
-				for(int fich = smallsmallpart; fich < DOnSsion.Arch.ArchiveFiles.Length; fich++)
+				for(int fileIndex = startFile; fileIndex < archiveDownload.Arch.ArchiveFiles.Length; fileIndex++)
 				{
-					DownLoadManifestFile a = new DownLoadManifestFile();
-					a.file = (ManifestFile)DOnSsion.Arch.ArchiveFiles.GetValue(fich);
+					DownLoadManifestFile target = new DownLoadManifestFile();
+					target.file = (ManifestFile)archiveDownload.Arch.ArchiveFiles.GetValue(fileIndex);
 
-					if (a.file.Name != "")
+					if (target.file.Name != "")
 					{
-						lblCurrentOperation.Text = "Downloading Latest Components: \n" + Path.GetFileNameWithoutExtension(DOnSsion.Arch.Path) + "\n" + a.file.Name;
+						lblCurrentOperation.Text = "Downloading Latest Components: \n" + Path.GetFileNameWithoutExtension(archiveDownload.Arch.Path) + "\n" + target.file.Name;
 
-						cPercent = (((float)fil) / ((float)AllWeNeedToDownload) * 100F);
+						cPercent = (((float)filesDone) / ((float)AllWeNeedToDownload) * 100F);
 						pbTotal.Value = curBar + (int)(((float)(((float)cPercent) / 100F) * 45F));
 						pbOperation.Value = (int)cPercent;
 
-						if (!a.file.Name.EndsWith("Thumbs.db"))
+						if (!target.file.Name.EndsWith("Thumbs.db"))
 						{
-							DownloadFileAndCRC a2 = new DownloadFileAndCRC();
-							a2.Target = a;
-							a2.Owner = DOnSsion;
-							a2.Zipper = AOver;
-							a2.temppath = Path.GetDirectoryName(DOnSsion.Arch.Path) + "/" + Path.GetFileNameWithoutExtension(DOnSsion.Arch.Path) + "/" + a.file.Name;
+							DownloadFileAndCRC fileDownload = new DownloadFileAndCRC();
+							fileDownload.Target = target;
+							fileDownload.Owner = archiveDownload;
+							fileDownload.Zipper = AOver;
+							fileDownload.temppath = Path.GetDirectoryName(archiveDownload.Arch.Path) + "/" + Path.GetFileNameWithoutExtension(archiveDownload.Arch.Path) + "/" + target.file.Name;
 							
 							while (Program.PauseDownload == true)
 							{
@@ -554,8 +554,8 @@ namespace MBInstaller
 									// Kindof ghetto but it works.
 									Program.resData = new ResumeData();
 									Program.resData.Archives = Program.nuArchives;
-									Program.resData.CurrentArchive = arch1;
-									Program.resData.CurrentFile = fich;
+									Program.resData.CurrentArchive = archIndex;
+									Program.resData.CurrentFile = fileIndex;
 									Program.resData.MBVersion = Program.remMBVersion;
 									serializer.Serialize(fs, Program.resData);
 									fs.Close();
@@ -584,23 +584,23 @@ namespace MBInstaller
 								}
 							}
 
-							a2.DownloadSuccess = false;
-							ThreadStart r = new ThreadStart(a2.Download);
+							fileDownload.DownloadSuccess = false;
+							ThreadStart r = new ThreadStart(fileDownload.Download);
 							Thread downt = new Thread(r);
 							downt.Start();
 
 
 							// keep track of download speed - update it every 300ms
-							DateTime bits = System.DateTime.Now;
+							DateTime started = System.DateTime.Now;
 							DateTime updatetime = System.DateTime.Now;
 							while (downt.ThreadState == System.Threading.ThreadState.Running || downt.IsAlive == true)
 							{
                                 DateTime now = System.DateTime.Now;
-								TimeSpan bitspassed = now - bits;
-								TimeSpan accuratetimepassed = now - updatetime;
-								if (bitspassed.TotalSeconds >= 1 && accuratetimepassed.TotalMilliseconds > 300)
+								TimeSpan elapsed = now - started;
+								TimeSpan sinceUpdate = now - updatetime;
+								if (elapsed.TotalSeconds >= 1 && sinceUpdate.TotalMilliseconds > 300)
 								{
-									lblSpeed.Text = Convert.ToString(Program.BytesRecieved / (long)bitspassed.TotalSeconds / 1000L) +  " KB/s";
+									lblSpeed.Text = Convert.ToString(Program.BytesRecieved / (long)elapsed.TotalSeconds / 1000L) +  " KB/s";
 									updatetime = System.DateTime.Now;
 								}
 								Application.DoEvents();
@@ -615,7 +615,7 @@ namespace MBInstaller
 
 
 							// what could go wrong, right?
-							if (a2.DownloadSuccess == false)
+							if (fileDownload.DownloadSuccess == false)
 							{
 								MessageBox.Show("Error while downloading. Trying a new mirror...");
 
@@ -650,7 +650,7 @@ namespace MBInstaller
 								return;
 							}
 
-							fil++;
+							filesDone++;
 						}
 
 						Application.DoEvents();
@@ -658,7 +658,7 @@ namespace MBInstaller
 				}
 
 				// only the resumed archive starts part way through
-				smallsmallpart = 0;
+				startFile = 0;
              
                 Application.DoEvents();
 			}
@@ -671,7 +671,7 @@ namespace MBInstaller
 			lblCurrentOperation.Text = "Packing PK3's:";
 			ManifestArchive[] Archives = EnumerateTempArchives(Program.TempLoc);
 
-			float invol = 0;
+			float itemsDone = 0;
 			DateTime time1 = DateTime.Now;
 			curBar = pbTotal.Value;
 
@@ -688,7 +688,7 @@ namespace MBInstaller
 
                 a.inpath = arch.Path.Replace('\\', '/');
 
-				cPercent = (((float)invol) / ((float)Archives.Length) * 100F);
+				cPercent = (((float)itemsDone) / ((float)Archives.Length) * 100F);
 				pbTotal.Value = curBar + (int)(((float)(((float)cPercent) / 100F) * 30F));
 				pbOperation.Value = (int)cPercent;
 				
@@ -721,7 +721,7 @@ namespace MBInstaller
 					Thread.Sleep(1);
 				}
 
-				invol++;
+				itemsDone++;
 				Application.DoEvents();
 			}
 
@@ -729,7 +729,7 @@ namespace MBInstaller
 			// Copying extra files
             pbTotal.Value = 85;
 			lblCurrentOperation.Text = "Updating Support Files:";
-			invol = 0;
+			itemsDone = 0;
 			curBar = pbTotal.Value;
 
 			// pack the loose files last
@@ -743,7 +743,7 @@ namespace MBInstaller
 
 				lblCurrentOperation.Text = "Updating Support Files: " + dfcrc.f.Name;
 
-				cPercent = (((float)invol) / ((float)Program.nuFreeFiles.Length) * 100F);
+				cPercent = (((float)itemsDone) / ((float)Program.nuFreeFiles.Length) * 100F);
 				pbTotal.Value = curBar + (int)(((float)(((float)cPercent) / 100F) * 10F));
 				pbOperation.Value = (int)cPercent;
 
@@ -766,16 +766,16 @@ namespace MBInstaller
 
 
                 // keep track of download speed - update it every 300ms
-                DateTime bits = System.DateTime.Now;
+                DateTime started = System.DateTime.Now;
                 DateTime updatetime = System.DateTime.Now;
                 while (downt.ThreadState == System.Threading.ThreadState.Running || downt.IsAlive == true)
                 {
                     DateTime now = System.DateTime.Now;
-                    TimeSpan bitspassed = now - bits;
-                    TimeSpan accuratetimepassed = now - updatetime;
-                    if (bitspassed.TotalSeconds >= 1 && accuratetimepassed.TotalMilliseconds > 300)
+                    TimeSpan elapsed = now - started;
+                    TimeSpan sinceUpdate = now - updatetime;
+                    if (elapsed.TotalSeconds >= 1 && sinceUpdate.TotalMilliseconds > 300)
                     {
-                        lblSpeed.Text = Convert.ToString(Program.BytesRecieved / (long)bitspassed.TotalSeconds / 1000L) + " KB/s";
+                        lblSpeed.Text = Convert.ToString(Program.BytesRecieved / (long)elapsed.TotalSeconds / 1000L) + " KB/s";
                         updatetime = System.DateTime.Now;
                     }
                     Application.DoEvents();
@@ -833,7 +833,7 @@ namespace MBInstaller
                     return;
                 }
 
-				invol++;
+				itemsDone++;
 			}
 
 			// Cleaning Up
@@ -944,7 +944,7 @@ namespace MBInstaller
         private static bool DownloadCRCAndUnpack(string Source, string Destination, uint CRC, int retries, System.Net.NetworkCredential nc)
         {
             ion.CRC32 crcCalculator = new ionic.utils.zip.CRC32();
-            fz.FastZip zter = new fz.FastZip();
+            fz.FastZip fastZip = new fz.FastZip();
 
             // give it up to the given number of tries
             for (int i = 0; i < retries; i++)
@@ -959,7 +959,7 @@ namespace MBInstaller
                         File.Delete(Destination);
 
                     // unpack the .pk3 from the zip
-                    zter.ExtractZip(Destination + ".zip", Path.GetDirectoryName(Destination), "");
+                    fastZip.ExtractZip(Destination + ".zip", Path.GetDirectoryName(Destination), "");
 
                     File.Delete(Destination + ".zip");
 
