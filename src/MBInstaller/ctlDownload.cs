@@ -380,7 +380,6 @@ namespace MBInstaller
             events.ProcessFile = new ICSharpCode.SharpZipLib.Core.ProcessFileHandler(this.ProcessFile);
             fz.FastZip fastZip = new fz.FastZip(events);
             fastZip.CreateEmptyDirectories = true;
-            ion.CRC32 crcCalculator = new ionic.utils.zip.CRC32();
 
             AssetOverride AOver = new AssetOverride();
             AOver.fz = fastZip;
@@ -430,8 +429,8 @@ namespace MBInstaller
                     ManifestArchive arch = Program.nuArchives[i];
                     lblCurrentOperation.Text = "Initializing...\n" + Path.GetFileNameWithoutExtension(arch.Path);
 
-                    cPercent = (((float)counter) / ((float)Program.nuArchives.Length) * 100F);
-                    pbTotal.Value = curBar + (int)(((float)(((float)cPercent) / 100F) * 15F));
+                    cPercent = counter / (float)Program.nuArchives.Length * 100F;
+                    pbTotal.Value = curBar + (int)(cPercent / 100F * 15F);
                     pbOperation.Value = (int)cPercent;
 
                     {
@@ -516,24 +515,23 @@ namespace MBInstaller
             lblSave.Show();
 			float filesDone = startFile;
             
-			DateTime f = DateTime.Now;
 			curBar = pbTotal.Value;
 			for(int archIndex = startArchive; archIndex < Program.nuArchives.Length; archIndex++)
             {
 				DownloadObj2 archiveDownload = new DownloadObj2();
-				archiveDownload.Arch = (ManifestArchive)Program.nuArchives.GetValue(archIndex);
+				archiveDownload.Arch = Program.nuArchives[archIndex];
 
 				for(int fileIndex = startFile; fileIndex < archiveDownload.Arch.ArchiveFiles.Length; fileIndex++)
 				{
 					DownLoadManifestFile target = new DownLoadManifestFile();
-					target.file = (ManifestFile)archiveDownload.Arch.ArchiveFiles.GetValue(fileIndex);
+					target.file = archiveDownload.Arch.ArchiveFiles[fileIndex];
 
 					if (target.file.Name != "")
 					{
 						lblCurrentOperation.Text = "Downloading Latest Components: \n" + Path.GetFileNameWithoutExtension(archiveDownload.Arch.Path) + "\n" + target.file.Name;
 
-						cPercent = (((float)filesDone) / ((float)AllWeNeedToDownload) * 100F);
-						pbTotal.Value = curBar + (int)(((float)(((float)cPercent) / 100F) * 45F));
+						cPercent = filesDone / AllWeNeedToDownload * 100F;
+						pbTotal.Value = curBar + (int)(cPercent / 100F * 45F);
 						pbOperation.Value = (int)cPercent;
 
 						if (!target.file.Name.EndsWith("Thumbs.db"))
@@ -672,7 +670,6 @@ namespace MBInstaller
 			ManifestArchive[] Archives = EnumerateTempArchives(Program.TempLoc);
 
 			float itemsDone = 0;
-			DateTime time1 = DateTime.Now;
 			curBar = pbTotal.Value;
 
 			// pack in .pk3's
@@ -688,8 +685,8 @@ namespace MBInstaller
 
                 a.inpath = arch.Path.Replace('\\', '/');
 
-				cPercent = (((float)itemsDone) / ((float)Archives.Length) * 100F);
-				pbTotal.Value = curBar + (int)(((float)(((float)cPercent) / 100F) * 30F));
+				cPercent = itemsDone / Archives.Length * 100F;
+				pbTotal.Value = curBar + (int)(cPercent / 100F * 30F);
 				pbOperation.Value = (int)cPercent;
 				
                 // make sure the archive directory exists
@@ -743,8 +740,8 @@ namespace MBInstaller
 
 				lblCurrentOperation.Text = "Updating Support Files: " + dfcrc.f.Name;
 
-				cPercent = (((float)itemsDone) / ((float)Program.nuFreeFiles.Length) * 100F);
-				pbTotal.Value = curBar + (int)(((float)(((float)cPercent) / 100F) * 10F));
+				cPercent = itemsDone / Program.nuFreeFiles.Length * 100F;
+				pbTotal.Value = curBar + (int)(cPercent / 100F * 10F);
 				pbOperation.Value = (int)cPercent;
 
 				while(Program.PauseDownload == true)
