@@ -164,26 +164,26 @@ namespace MBInstaller
 
         private static Assembly CurrentDomain_AssemblyResolve(Object sender, ResolveEventArgs args)
         {
-            string[] arrResourceStreams = Assembly.GetExecutingAssembly().GetManifestResourceNames();
+            string[] arrResourceNames = Assembly.GetExecutingAssembly().GetManifestResourceNames();
 
-            foreach (string strResourceName in arrResourceStreams)
+            foreach (string strResourceName in arrResourceNames)
             {
                 String strFilename = strResourceName.Substring(0, strResourceName.LastIndexOf('.'));
 
-                var stream = new ResourceManager(strFilename, Assembly.GetExecutingAssembly());
+                var manager = new ResourceManager(strFilename, Assembly.GetExecutingAssembly());
 
-                var entry = stream.GetResourceSet(CultureInfo.CurrentCulture, true, true);
+                var resourceSet = manager.GetResourceSet(CultureInfo.CurrentCulture, true, true);
                 
-                System.Collections.IDictionaryEnumerator en = entry.GetEnumerator();
+                System.Collections.IDictionaryEnumerator en = resourceSet.GetEnumerator();
                 while (en.MoveNext())
                 {
-                    object o1 = en.Value;
+                    object value = en.Value;
 
-                    if (o1 is byte[])
+                    if (value is byte[])
                     {
                         try
                         {
-                            Assembly a = Assembly.Load((byte[])o1);
+                            Assembly a = Assembly.Load((byte[])value);
 
                             if (args.Name == a.GetName().FullName)
                             {
@@ -258,7 +258,7 @@ namespace MBInstaller
                 decoder = new Base64Decoder(values.Get("url").ToCharArray());
                 mi.DownloadURL = new string(Encoding.ASCII.GetChars(decoder.GetDecoded()));
 
-                if (values.Get("login").ToCharArray().Length > 0)
+                if (values.Get("login").Length > 0)
                 {
                     decoder = new Base64Decoder(values.Get("login").ToCharArray());
                     mi.login = new string(Encoding.ASCII.GetChars(decoder.GetDecoded()));
@@ -268,7 +268,7 @@ namespace MBInstaller
                     mi.login = "";
                 }
 
-                if (values.Get("password").ToCharArray().Length > 0)
+                if (values.Get("password").Length > 0)
                 {
                     decoder = new Base64Decoder(values.Get("password").ToCharArray());
                     mi.password = new string(Encoding.ASCII.GetChars(decoder.GetDecoded()));
@@ -278,21 +278,21 @@ namespace MBInstaller
                     mi.password = "";
                 }
 
-                if(values.Get("sid").ToCharArray().Length > 0)
+                if(values.Get("sid").Length > 0)
                     mi.SID = values.Get("sid");
                 else
                     mi.SID = "";
 
-                if(values.Get("sponsor").ToCharArray().Length > 0)
+                if(values.Get("sponsor").Length > 0)
                     mi.SponsorName = values.Get("sponsor");
                 else
                     mi.SponsorName = "";
 
-                if(values.Get("link").ToCharArray().Length > 0)
+                if(values.Get("link").Length > 0)
                     mi.SponsorLink = values.Get("link");
                 else
                     mi.SponsorLink = "";
-                if(values.Get("image").ToCharArray().Length > 0)
+                if(values.Get("image").Length > 0)
                     mi.SponsorImage = values.Get("image");
                 else
                     mi.SponsorImage = "";
@@ -664,12 +664,9 @@ namespace MBInstaller
         {
             List<ManMaker.Manifest.ManifestFile> lTemp = new List<ManMaker.Manifest.ManifestFile>();
             bool bFound = false;
-            ManMaker.Manifest.ManifestFile filetemp;
-            filetemp = new ManMaker.Manifest.ManifestFile();
             // Loop through remote files to find the ones that aren't present locally
             foreach (ManMaker.Manifest.ManifestFile rem in remArchive.ArchiveFiles)
             {
-                filetemp = rem;
                 foreach (ManMaker.Manifest.ManifestFile loc in locArchive.ArchiveFiles)
                 {
                     if (rem.Name == "\\" + loc.Name.Replace('/', '\\')
@@ -680,7 +677,7 @@ namespace MBInstaller
                 }
                 if (!bFound)
                 {
-                    lTemp.Add(filetemp);
+                    lTemp.Add(rem);
                 }
                 else
                 { bFound = false; }
