@@ -146,7 +146,7 @@ namespace MBInstaller
             this.Controls.Add(this.panel2);
             this.Name = "ctlComplete";
             this.Size = new System.Drawing.Size(518, 349);
-            this.VisibleChanged += new System.EventHandler(this.frmComplete_Load);
+            this.VisibleChanged += new System.EventHandler(this.ctlComplete_VisibleChanged);
             ((System.ComponentModel.ISupportInitialize)(this.pictureBox1)).EndInit();
             this.panel1.ResumeLayout(false);
             this.panel1.PerformLayout();

@@ -83,7 +83,7 @@ namespace MBInstaller
         /// Wired to VisibleChanged, so it runs on both show and hide; the early return limits the
         /// work to the control becoming visible.
         /// </summary>
-        private void frmComplete_Load(object sender, EventArgs e)
+        private void ctlComplete_VisibleChanged(object sender, EventArgs e)
         {
             if (!this.Visible) return;
 

@@ -325,7 +325,7 @@ namespace MBInstaller
             this.Controls.Add(this.panel2);
             this.Name = "ctlDownload";
             this.Size = new System.Drawing.Size(518, 349);
-            this.VisibleChanged += new System.EventHandler(this.frmDownload_Shown);
+            this.VisibleChanged += new System.EventHandler(this.ctlDownload_VisibleChanged);
             ((System.ComponentModel.ISupportInitialize)(this.pbSponsor)).EndInit();
             ((System.ComponentModel.ISupportInitialize)(this.pictureBox1)).EndInit();
             this.panel1.ResumeLayout(false);
@@ -338,7 +338,7 @@ namespace MBInstaller
 		}
 
         // where the real work is started.
-		private void frmDownload_Shown(object sender, System.EventArgs e)
+		private void ctlDownload_VisibleChanged(object sender, System.EventArgs e)
 		{
             // don't do this multiple times
             if (this.Visible == false)
@@ -644,7 +644,7 @@ namespace MBInstaller
                                 }
 
 								// Try again
-								frmDownload_Shown(sender, e);
+								ctlDownload_VisibleChanged(sender, e);
 								return;
 							}
 
@@ -826,7 +826,7 @@ namespace MBInstaller
 
                     // Try again; the archives are packed by now, so only the support files are fetched
                     Program.nuArchives = new ManifestArchive[0];
-                    frmDownload_Shown(sender, e);
+                    ctlDownload_VisibleChanged(sender, e);
                     return;
                 }
 
